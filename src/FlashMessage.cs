@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Mvc.ViewFeatures;
 using Microsoft.Extensions.Options;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json;
 
 namespace TelmeRen.Lite
@@ -38,7 +37,7 @@ namespace TelmeRen.Lite
         /// <summary>
         /// A JSON "null" payload yields an empty list instead of null.
         /// </summary>
-        private List<FlashMessageModel> Deserialize(string data) => JsonSerializer.Deserialize<List<FlashMessageModel>>(data)?.ToList() ?? new List<FlashMessageModel>();
+        private List<FlashMessageModel> Deserialize(string data) => JsonSerializer.Deserialize<List<FlashMessageModel>>(data) ?? new List<FlashMessageModel>();
         private string Serialize(List<FlashMessageModel> messages) => JsonSerializer.Serialize(messages);
         
         private void Queue(string message, FlashMessageType type)
